@@ -13,6 +13,9 @@ namespace DernekDesktop
         public static string GetConnStrFromAccessKey()
 
         {
+            string connStr = Environment.GetEnvironmentVariable("DERNEK_CONNSTR");
+            if (!string.IsNullOrEmpty(connStr))
+                return connStr;
             return "Data Source =203.0.113.10; Database =dbDernekDesktop; uid=<DB_USER>; pwd=<DB_PASSWORD>";
         }
         #region Kullanici
