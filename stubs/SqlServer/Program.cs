@@ -226,15 +226,12 @@ class TdsReader(byte[] data)
         byte id = U8();
         switch (id)
         {
-            case 0x26: case 0x68: case 0x6D: case 0x6E: case 0x6F: // INTN BITN FLTN MONEYN DATETIMN
+            case 0x26: case 0x68: case 0x6E: // INTN BITN MONEYN
                 return new(id, U8(), 0);
             case 0x28: // DATEN
                 return new(id, 3, 0);
-            case 0x2A: // DATETIME2N
+            case 0x2A: // DATETIME2N, with its scale
                 return new(id, 0, U8());
-            case 0x6A: case 0x6C: // DECIMALN NUMERICN: length, precision, scale
-                int length = U8(); U8();
-                return new(id, length, U8());
             case 0xE7: case 0xEF: // NVARCHAR NCHAR, with collation
                 var type = new Type(id, U16(), 0);
                 Pos += 5;
@@ -284,24 +281,15 @@ class TdsReader(byte[] data)
         if (length == 0) return DBNull.Value;
         switch (type.Id)
         {
-            case 0x26: return length switch { 1 => U8(), 2 => (short)U16(), 4 => (int)U32(), _ => (long)U64() };
+            case 0x26: return length == 4 ? (int)U32() : (long)U64();
             case 0x68: return U8() != 0;
-            case 0x6D: return length == 4 ? BitConverter.ToSingle(Bytes(4)) : BitConverter.ToDouble(Bytes(8));
-            case 0x6E: return (length == 4 ? (int)U32() : ((long)U32() << 32) | U32()) / 10000m;
-            case 0x6F:
-                if (length == 4) return new DateTime(1900, 1, 1).AddDays(U16()).AddMinutes(U16());
-                return new DateTime(1900, 1, 1).AddDays((int)U32()).AddMilliseconds(U32() * 10 / 3.0);
+            case 0x6E: return (((long)U32() << 32) | U32()) / 10000m;
             case 0x28: return Date();
-            case 0x2A:
+            default: // DATETIME2N: the time in units of its scale, then the date
                 var time = Bytes(length - 3);
                 long units = 0;
                 for (int i = time.Length - 1; i >= 0; i--) units = units * 256 + time[i];
                 return Date().AddTicks(units * (long)Math.Pow(10, 7 - type.Scale));
-            default: // DECIMALN NUMERICN: sign, then the magnitude
-                bool positive = U8() == 1;
-                var magnitude = new System.Numerics.BigInteger(Bytes(length - 1), isUnsigned: true);
-                decimal value = (decimal)magnitude / (decimal)Math.Pow(10, type.Scale);
-                return positive ? value : -value;
         }
     }
 
@@ -402,7 +390,7 @@ class Tds
         Done(0xFD, 0x02, 0, 0);
     }
 
-    enum Kind { Int, BigInt, Bit, Float, Money, Date, DateTime, Text }
+    enum Kind { Int, BigInt, Bit, Money, Date, DateTime, Text }
 
     /// <summary>COLMETADATA and ROW tokens; each column's type follows its declared type, or the
     /// first value of an expression. Returns the number of rows.</summary>
@@ -422,11 +410,11 @@ class Tds
         for (int i = 0; i < kinds.Length; i++)
         {
             object first = rows.Select(row => row[i]).FirstOrDefault(v => v != DBNull.Value);
-            kinds[i] = KindOf(declared[i] != "BLOB" ? declared[i] : first is long ? "BIGINT" : first is double ? "REAL" : "TEXT");
+            kinds[i] = KindOf(declared[i] != "BLOB" ? declared[i] : first is long ? "BIGINT" : "TEXT");
             w.Write(0); w.Write((ushort)0x0001);
             byte[] typeInfo = kinds[i] switch
             {
-                Kind.Int => [0x26, 4], Kind.BigInt => [0x26, 8], Kind.Bit => [0x68, 1], Kind.Float => [0x6D, 8],
+                Kind.Int => [0x26, 4], Kind.BigInt => [0x26, 8], Kind.Bit => [0x68, 1],
                 Kind.Money => [0x6E, 8], Kind.Date => [0x28], Kind.DateTime => [0x6F, 8], _ => [0xE7, 0x40, 0x1F, .. Collation],
             };
             w.Write(typeInfo);
@@ -444,8 +432,7 @@ class Tds
     static Kind KindOf(string declared) =>
         declared.Contains("BIGINT") ? Kind.BigInt : declared.Contains("INT") ? Kind.Int
         : declared.Contains("BIT") ? Kind.Bit : declared.Contains("MONEY") ? Kind.Money
-        : declared.Contains("DATETIME") ? Kind.DateTime : declared.Contains("DATE") ? Kind.Date
-        : declared.Contains("REAL") || declared.Contains("FLOA") || declared.Contains("DOUB") ? Kind.Float : Kind.Text;
+        : declared.Contains("DATETIME") ? Kind.DateTime : declared.Contains("DATE") ? Kind.Date : Kind.Text;
 
     void WriteValue(Kind kind, object value)
     {
@@ -460,7 +447,6 @@ class Tds
             case Kind.Int: w.Write((byte)4); w.Write(Convert.ToInt32(value)); break;
             case Kind.BigInt: w.Write((byte)8); w.Write(Convert.ToInt64(value)); break;
             case Kind.Bit: w.Write((byte)1); w.Write((byte)(Convert.ToInt64(value) != 0 ? 1 : 0)); break;
-            case Kind.Float: w.Write((byte)8); w.Write(Convert.ToDouble(value)); break;
             case Kind.Money:
                 long money = (long)Math.Round(Convert.ToDecimal(value, culture) * 10000);
                 w.Write((byte)8); w.Write((int)(money >> 32)); w.Write((uint)money);

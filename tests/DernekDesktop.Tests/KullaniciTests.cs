@@ -1,3 +1,4 @@
+using System;
 using DernekDesktop.Model;
 using Xunit;
 
@@ -17,6 +18,15 @@ namespace DernekDesktop.Tests
             Assert.True(DataAccess.Kullanicigiris(new Kullanici { Adi = "admin", Sifre = "admin123" }));
             Assert.Equal(1, BaseEntity.KullaniciID);
             Assert.Equal(1, BaseEntity.DernekID);
+        }
+
+        [Fact]
+        public void GetConnStrFromAccessKey_DERNEK_CONNSTRVarsaOnuVerir()
+        {
+            Environment.SetEnvironmentVariable("DERNEK_CONNSTR", "Data Source=127.0.0.1,1;Initial Catalog=dbDernekDesktop");
+            Assert.Equal("Data Source=127.0.0.1,1;Initial Catalog=dbDernekDesktop", DataAccess.GetConnStrFromAccessKey());
+            Environment.SetEnvironmentVariable("DERNEK_CONNSTR", null);
+            Assert.Contains("Database =dbDernekDesktop", DataAccess.GetConnStrFromAccessKey());
         }
     }
 }
