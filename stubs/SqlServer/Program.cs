@@ -211,6 +211,15 @@ class TdsReader(byte[] data)
     public string BChars() => Chars(U8());
     public void SkipAllHeaders() => Pos += (int)BitConverter.ToUInt32(data, Pos);
 
+    /// <summary>An unsigned number of n bytes, low byte first.</summary>
+    long UInt(int n)
+    {
+        long value = 0;
+        for (int i = n - 1; i >= 0; i--) value = value * 256 + data[Pos + i];
+        Pos += n;
+        return value;
+    }
+
     public string DatabaseOfLogin()
     {
         Pos = 68;
@@ -286,14 +295,12 @@ class TdsReader(byte[] data)
             case 0x6E: return (((long)U32() << 32) | U32()) / 10000m;
             case 0x28: return Date();
             default: // DATETIME2N: the time in units of its scale, then the date
-                var time = Bytes(length - 3);
-                long units = 0;
-                for (int i = time.Length - 1; i >= 0; i--) units = units * 256 + time[i];
+                long units = UInt(length - 3);
                 return Date().AddTicks(units * (long)Math.Pow(10, 7 - type.Scale));
         }
     }
 
-    DateTime Date() => new DateTime(1, 1, 1).AddDays(U8() | U8() << 8 | U8() << 16);
+    DateTime Date() => new DateTime(1, 1, 1).AddDays(UInt(3));
 }
 
 /// <summary>Writes the server's tokens; Send puts them in packets of the agreed size.</summary>
