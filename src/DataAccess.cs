@@ -16,7 +16,7 @@ namespace DernekDesktop
             string connStr = Environment.GetEnvironmentVariable("DERNEK_CONNSTR");
             if (!string.IsNullOrEmpty(connStr))
                 return connStr;
-            return "Data Source =203.0.113.10; Database =dbDernekDesktop; uid=<DB_USER>; pwd=<DB_PASSWORD>";
+            return "Data Source =203.0.113.10; Database =dbDernekDesktop; Integrated Security=true";
         }
         #region Kullanici
         public static bool Kullanicigiris(Model.Kullanici kullanici)
@@ -332,8 +332,8 @@ Values(@AdSoyad, @Tc,@IBAN, @DogumTarihi, @AylikGelir, @Meslek, @Telefon, @Yakin
                 if (aile.ID > 0)
                     strCommand = @"Update Aile set AdSoyad=@AdSoyad, Tc=@Tc,IBAN=@IBAN, DogumTarihi=@DogumTarihi, AylikGelir=@AylikGelir, Meslek=@Meslek, Telefon=@Telefon, YakinAdSoyad=@YakinAdSoyad, YakinTelefon=@YakinTelefon, EsOlumTarihi=@EsOlumTarihi, Nedeni=@Nedeni, SaglikProblemleri=@SaglikProblemleri, OzelNot=@OzelNot, Aktif=@Aktif, EvDurumID=@EvDurumID, SosyalGuvenceID=@SosyalGuvenceID, KullaniciID=@KullaniciID, DernekID=@DernekID where ID=@ID";
                 db.DataCommand.Parameters.Add("@AdSoyad", SqlDbType.NVarChar).Value = aile.AdSoyad ?? (object)DBNull.Value;
-                db.DataCommand.Parameters.Add("@Tc", SqlDbType.NVarChar).Value = aile.Tc;
-                db.DataCommand.Parameters.Add("@IBAN", SqlDbType.NVarChar).Value = aile.IBAN;
+                db.DataCommand.Parameters.Add("@Tc", SqlDbType.NVarChar).Value = aile.Tc ?? (object)DBNull.Value;
+                db.DataCommand.Parameters.Add("@IBAN", SqlDbType.NVarChar).Value = aile.IBAN ?? (object)DBNull.Value;
                 db.DataCommand.Parameters.Add("@DogumTarihi", SqlDbType.Date).Value = aile.DogumTarihi ?? (object)DBNull.Value;
                 db.DataCommand.Parameters.Add("@AylikGelir", SqlDbType.Money).Value = aile.AylikGelir ?? (object)DBNull.Value;
                 db.DataCommand.Parameters.Add("@Meslek", SqlDbType.NVarChar).Value = aile.Meslek ?? (object)DBNull.Value;
@@ -434,7 +434,7 @@ Values(@AileID,@IlID,@IlceID, @MahalleID, @SokakID, @Cadde, @Apartman, @DisKapiN
                 var dt = db.GetDataTable(strCommand);
                 List<Model.Aile> aileler = new List<Model.Aile>();
                 aileler = Helper.ConvertDataTable<Model.Aile>(dt);
-                if (aileler != null)
+                if (aileler.Count > 0)
                 {
                     List<Model.Cocuk> cocuks = new List<Model.Cocuk>();
                     cocuks = Helper.ConvertDataTable<Model.Cocuk>(GetCocuk(0, aileID));
@@ -446,10 +446,10 @@ Values(@AileID,@IlID,@IlceID, @MahalleID, @SokakID, @Cadde, @Apartman, @DisKapiN
                     dokumans = Helper.ConvertDataTable<Model.Dokuman>(GetDokuman(aileID));
                     aileler[0].Cocuks = cocuks;
                     aileler[0].Dokumans = dokumans;
-                    aileler[0].Adres = adres[0];
+                    aileler[0].Adres = adres.FirstOrDefault() ?? aileler[0].Adres;
 
                 }
-                return aileler[0];
+                return aileler.FirstOrDefault();
             }
 
         }
@@ -459,12 +459,12 @@ Values(@AileID,@IlID,@IlceID, @MahalleID, @SokakID, @Cadde, @Apartman, @DisKapiN
             using (DbManager db = new DbManager(conStr))
             {
                 string strCommand = @"Select Aile.*, Aile.ID as AileID,e.Ad EvDurum,e2.Ad SosyalGuvence,
-                Adres.Cadde + ' ' +
-                    (select top 1 Ad from Mahalle where Adres.MahalleID = ID)+' ' +
-                    (select top 1 Ad from Sokak where Adres.SokakID = ID) +' ' +
-                    Adres.Apartman + ' ' + Adres.DisKapiNo + '/' + Adres.IcKapiNo + ' ' +
-                    (select top 1 Ad from Il where Adres.IlID = ID) +' / ' +
-                    (select top 1 Ad from Ilce where Adres.IlceID = ID) as Adres
+                COALESCE(Adres.Cadde, '') + ' ' +
+                    COALESCE((select top 1 Ad from Mahalle where Adres.MahalleID = ID), '')+' ' +
+                    COALESCE((select top 1 Ad from Sokak where Adres.SokakID = ID), '') +' ' +
+                    COALESCE(Adres.Apartman, '') + ' ' + COALESCE(Adres.DisKapiNo, '') + '/' + COALESCE(Adres.IcKapiNo, '') + ' ' +
+                    COALESCE((select top 1 Ad from Il where Adres.IlID = ID), '') +' / ' +
+                    COALESCE((select top 1 Ad from Ilce where Adres.IlceID = ID), '') as Adres
                     from Aile inner join Entity e on Aile.EvDurumID = e.ID
                     inner join Entity e2 on Aile.SosyalGuvenceID = e2.ID
                     inner join Adres on Aile.ID = Adres.AileID
@@ -475,6 +475,9 @@ Values(@AileID,@IlID,@IlceID, @MahalleID, @SokakID, @Cadde, @Apartman, @DisKapiN
                 db.DataCommand.Parameters.Add("@DernekID", System.Data.SqlDbType.Int).Value = Model.BaseEntity.DernekID;
                 DataTable aile = db.GetDataTable(strCommand);
                 DataTable cocuk = GetCocuk(0, aileID);
+                var aileIDs = aile.Rows.Cast<DataRow>().Select(r => r["ID"]).ToList();
+                foreach (DataRow row in cocuk.Select().Where(c => !aileIDs.Contains(c["AileID"])))
+                    cocuk.Rows.Remove(row);
                 DataSet result = new DataSet();
                 result.Tables.Add(aile);result.Tables.Add(cocuk);
                 return result;
@@ -486,7 +489,7 @@ Values(@AileID,@IlID,@IlceID, @MahalleID, @SokakID, @Cadde, @Apartman, @DisKapiN
         {
             using (DbManager db = new DbManager(conStr))
             {
-                string strCommand = @"select * from cocuk inner join Okul on Cocuk.OkulID = Okul.ID  where Cocuk.Silindimi=0  and (@aileID=0 OR Cocuk.AileID=@aileID) and (@cocukID=0 OR Cocuk.ID=@cocukID)";
+                string strCommand = @"select * from cocuk left join Okul on Cocuk.OkulID = Okul.ID  where Cocuk.Silindimi=0  and (@aileID=0 OR Cocuk.AileID=@aileID) and (@cocukID=0 OR Cocuk.ID=@cocukID)";
                 db.DataCommand.Parameters.Add("@aileID", System.Data.SqlDbType.Int).Value = aileID;
                 db.DataCommand.Parameters.Add("@cocukID", System.Data.SqlDbType.Int).Value = cocukID;
                 return db.GetDataTable(strCommand);

@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.Linq;
 using DernekDesktop.Model;
 using Xunit;
@@ -84,7 +83,7 @@ namespace DernekDesktop.Tests
             var satir = sonuc.Tables[0].Rows.Cast<System.Data.DataRow>().Single();
             Assert.Equal((aileID, "Kira", "SGK"), ((int)satir["AileID"], (string)satir["EvDurum"], (string)satir["SosyalGuvence"]));
             Assert.Equal("Cadde Mahalle Sokak Apt 5/3 İl 30000000001 / İlçe 30000000001", satir["Adres"]);
-            Assert.Contains(sonuc.Tables[1].Rows.Cast<System.Data.DataRow>(), c => (string)c["AdSoyad"] == "Çocuk 30000000001");
+            Assert.Equal("Çocuk 30000000001", sonuc.Tables[1].Rows.Cast<System.Data.DataRow>().Single()["AdSoyad"]);
             Assert.Contains(DataAccess.GetAile(true), a => a.ID == aileID);
             Assert.DoesNotContain(DataAccess.GetAile(true), a => a.Tc == "30000000002");
             Assert.Empty(DataAccess.GetAile(0, "30000000002", true).Tables[0].Rows);
@@ -111,13 +110,16 @@ namespace DernekDesktop.Tests
         }
 
         [Fact]
-        public void SetAile_TcsizAileReddedilirHicbirSeyiKaydolmaz()
+        public void SetAile_TcsizAdressizAileOkulsuzCocuguylaKaydolurOlmayanAileNullGelir()
         {
-            var aile = YeniAile(null);
-            int adresler = DataAccess.GetAdres().Rows.Count;
-            Assert.Throws<SqlException>(() => DataAccess.SetAile(aile));
-            Assert.DoesNotContain(DataAccess.GetAile(true), a => a.AdSoyad == "Aile ");
-            Assert.Equal(adresler, DataAccess.GetAdres().Rows.Count);
+            var aile = new Aile { AdSoyad = "Tcsiz Aile", Aktif = true, DernekID = 1, Adres = null };
+            aile.Cocuks.Add(new Cocuk { AdSoyad = "Okulsuz Çocuk" });
+            int aileID = DataAccess.SetAile(aile);
+
+            var kayit = DataAccess.GetAile(aileID);
+            Assert.Equal(("Tcsiz Aile", (string)null, (string)null), (kayit.AdSoyad, kayit.Tc, kayit.IBAN));
+            Assert.Equal("Okulsuz Çocuk", kayit.Cocuks.Single().AdSoyad);
+            Assert.Null(DataAccess.GetAile(aileID + 1000));
         }
     }
 }

@@ -27,6 +27,7 @@ namespace DernekDesktop.Tests
             Assert.Equal("Data Source=127.0.0.1,1;Initial Catalog=dbDernekDesktop", DataAccess.GetConnStrFromAccessKey());
             Environment.SetEnvironmentVariable("DERNEK_CONNSTR", null);
             Assert.Contains("Database =dbDernekDesktop", DataAccess.GetConnStrFromAccessKey());
+            Assert.DoesNotContain("pwd", DataAccess.GetConnStrFromAccessKey());
         }
     }
 }
