@@ -125,12 +125,12 @@ namespace DernekDesktop
                 SqlDataReader dr = db.GetDataReader(strCommand);
                 while (dr.Read())
                 {
-                    var liste2 = new Model.Ilce()
+                    var ilce = new Model.Ilce()
                     {
                         Ad = dr["Ad"].ToString(),
                         ID = Utility.ToInt32(dr["ID"])
                     };
-                    liste.Add(liste2);
+                    liste.Add(ilce);
                 }
 
                 return liste;
@@ -218,24 +218,24 @@ namespace DernekDesktop
             }
         }
 
-        public static bool SetIl(Model.Il ıl)
+        public static bool SetIl(Model.Il il)
         {
             using (DbManager db = new DbManager(conStr))
             {
                 string strCommand = "Insert Into Il(Ad) Values(@Ad)";
-                db.DataCommand.Parameters.Add("@Ad", System.Data.SqlDbType.NVarChar).Value = ıl.Ad ?? (object)DBNull.Value;
+                db.DataCommand.Parameters.Add("@Ad", System.Data.SqlDbType.NVarChar).Value = il.Ad ?? (object)DBNull.Value;
 
                 return db.RunCommand(strCommand) > 0;
             }
         }
 
-        public static bool SetIlce(Model.Ilce ılce)
+        public static bool SetIlce(Model.Ilce ilce)
         {
             using (DbManager db = new DbManager(conStr))
             {
                 string strCommand = "Insert Into Ilce(IlID, Ad) Values(@IlID, @Ad)";
-                db.DataCommand.Parameters.Add("@IlID", System.Data.SqlDbType.Int).Value = ılce.IlID ?? (object)DBNull.Value;
-                db.DataCommand.Parameters.Add("@Ad", System.Data.SqlDbType.NVarChar).Value = ılce.Ad ?? (object)DBNull.Value;
+                db.DataCommand.Parameters.Add("@IlID", System.Data.SqlDbType.Int).Value = ilce.IlID ?? (object)DBNull.Value;
+                db.DataCommand.Parameters.Add("@Ad", System.Data.SqlDbType.NVarChar).Value = ilce.Ad ?? (object)DBNull.Value;
 
                 return db.RunCommand(strCommand) > 0;
             }

@@ -27,9 +27,9 @@ namespace DernekDesktop.Model
         /// <summary>
         /// Returns a new filtered list, which is empty when the group has no items.
         /// </summary>
-        public static List<DernekDesktop.Model.Entity> GetEntity(int entitGroupID)
+        public static List<DernekDesktop.Model.Entity> GetEntity(int entityGrupID)
         {
-            return Entities.Where(i => i.GrupID == entitGroupID).ToList();
+            return Entities.Where(i => i.GrupID == entityGrupID).ToList();
         }
         /// <summary>
         /// Returns the live cache itself, so changes the caller makes to the list change it for
