@@ -137,7 +137,7 @@ namespace DernekDesktop
             }
         }
 
-        internal static System.Collections.Generic.List<Model.Mahalle> GetMahalle(int ilceID= 0)
+        internal static List<Model.Mahalle> GetMahalle(int ilceID= 0)
         {
             using (DbManager db = new DbManager(conStr))
             {
@@ -186,7 +186,6 @@ namespace DernekDesktop
         {
             using (DbManager db = new DbManager(conStr))
             {
-                var liste=new List<Model.Ilce>();
                 string strCommand = "Select Ilce.*,Il.Ad as Il from Ilce inner join Il on Ilce.IlID=Il.ID";
                 return db.GetDataTable(strCommand);
             }
@@ -196,7 +195,6 @@ namespace DernekDesktop
         {
             using (DbManager db = new DbManager(conStr))
             {
-                var liste=new List<Model.Mahalle>();
                 string strCommand = @"Select Mahalle.*,Ilce.Ad Ilce, Il.Ad as Il from Mahalle 
                 inner join Ilce on Mahalle.IlceID = Ilce.ID
                 inner join Il on Ilce.IlID = Il.ID";
@@ -208,7 +206,6 @@ namespace DernekDesktop
         {
             using (DbManager db = new DbManager(conStr))
             {
-                var liste=new List<Model.Sokak>();
                 string strCommand = @"SELECT  dbo.Sokak.*,Mahalle.Ad as Mahalle,Ilce.Ad as Ilce, Il.Ad as Il
                                FROM dbo.Sokak INNER JOIN
                                dbo.Mahalle ON dbo.Sokak.MahalleID = dbo.Mahalle.ID INNER JOIN
@@ -419,8 +416,7 @@ Values(@AileID,@IlID,@IlceID, @MahalleID, @SokakID, @Cadde, @Apartman, @DisKapiN
                 db.DataCommand.Parameters.Add("@DernekID", System.Data.SqlDbType.Int).Value = Model.BaseEntity.DernekID;
                 db.DataCommand.Parameters.Add("@aktifMi", System.Data.SqlDbType.Bit).Value = aktifMi;
                 var dt = db.GetDataTable(strCommand);
-                List<Model.Aile> aileler = new List<Model.Aile>();
-                aileler = Helper.ConvertDataTable<Model.Aile>(dt);
+                List<Model.Aile> aileler = Helper.ConvertDataTable<Model.Aile>(dt);
                 return aileler;
             }
         }
@@ -432,18 +428,14 @@ Values(@AileID,@IlID,@IlceID, @MahalleID, @SokakID, @Cadde, @Apartman, @DisKapiN
                 db.DataCommand.Parameters.Add("@DernekID", System.Data.SqlDbType.Int).Value = Model.BaseEntity.DernekID;
                 db.DataCommand.Parameters.Add("@id", System.Data.SqlDbType.Int).Value = aileID;
                 var dt = db.GetDataTable(strCommand);
-                List<Model.Aile> aileler = new List<Model.Aile>();
-                aileler = Helper.ConvertDataTable<Model.Aile>(dt);
+                List<Model.Aile> aileler = Helper.ConvertDataTable<Model.Aile>(dt);
                 if (aileler.Count > 0)
                 {
-                    List<Model.Cocuk> cocuks = new List<Model.Cocuk>();
-                    cocuks = Helper.ConvertDataTable<Model.Cocuk>(GetCocuk(0, aileID));
+                    List<Model.Cocuk> cocuks = Helper.ConvertDataTable<Model.Cocuk>(GetCocuk(0, aileID));
 
-                    List<Model.Adres> adres = new List<Model.Adres>();
-                    adres = Helper.ConvertDataTable<Model.Adres>(GetAdres(0, aileID));
+                    List<Model.Adres> adres = Helper.ConvertDataTable<Model.Adres>(GetAdres(0, aileID));
 
-                    List<Model.Dokuman> dokumans = new List<Model.Dokuman>();
-                    dokumans = Helper.ConvertDataTable<Model.Dokuman>(GetDokuman(aileID));
+                    List<Model.Dokuman> dokumans = Helper.ConvertDataTable<Model.Dokuman>(GetDokuman(aileID));
                     aileler[0].Cocuks = cocuks;
                     aileler[0].Dokumans = dokumans;
                     aileler[0].Adres = adres.FirstOrDefault() ?? aileler[0].Adres;

@@ -27,7 +27,7 @@ namespace DernekDesktop.Model
         /// <summary>
         /// Returns a new filtered list, which is empty when the group has no items.
         /// </summary>
-        public static List<DernekDesktop.Model.Entity> GetEntity(int entityGrupID)
+        public static List<Entity> GetEntity(int entityGrupID)
         {
             return Entities.Where(i => i.GrupID == entityGrupID).ToList();
         }
@@ -35,13 +35,13 @@ namespace DernekDesktop.Model
         /// Returns the live cache itself, so changes the caller makes to the list change it for
         /// everyone.
         /// </summary>
-        public static List<DernekDesktop.Model.Entity> GetEntity() {
+        public static List<Entity> GetEntity() {
             return Entities;
         }
         /// <summary>
         /// Appends with no check for duplicates, so adding the same item twice lists it twice.
         /// </summary>
-        public static void SetEntity(DernekDesktop.Model.Entity entity)
+        public static void SetEntity(Entity entity)
         {
             Entities.Add(entity);
         }
