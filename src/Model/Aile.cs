@@ -9,13 +9,12 @@ namespace DernekDesktop.Model
     public class Aile
     {
         /// <summary>
-        /// Created up front so forms can fill address fields without a null check; the address's
-        /// AileID is not set from this object's ID anywhere here.
+        /// Created up front so forms can fill address fields without a null check; SetAile sets the
+        /// address's AileID from this object's ID when it saves the family.
         /// </summary>
         public Adres Adres = new Adres();
         /// <summary>
-        /// Starts empty, never null. The children's AileID values are not kept in step with this
-        /// list.
+        /// Starts empty, never null. SetAile sets each child's AileID when it saves the family.
         /// </summary>
         public List<Cocuk> Cocuks = new List<Cocuk>();
         /// <summary>
